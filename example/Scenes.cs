@@ -35,9 +35,11 @@ public static class Scenes
 		message.trigger = trigger;
 	}
 
-	static UILabel Label(Transform parent, string name)
+	static UILabel Label(Transform parent, string name, string text = "")
 	{
-		return Node(parent, name, typeof(UILabel)).GetComponent<UILabel>();
+		UILabel label = Node(parent, name, typeof(UILabel)).GetComponent<UILabel>();
+		label.text = text;
+		return label;
 	}
 
 	static void Sounds(params string[] names)
@@ -82,8 +84,8 @@ public static class Scenes
 
 		GameObject ad = Node(popup, "AdToolDlg");
 		AdToolDlg adTool = ad.AddComponent<AdToolDlg>();
-		adTool.guide = Node(ad.transform, "Guide").transform;
-		adTool.adsTxt = Node(ad.transform, "AdsTxt").transform;
+		adTool.guide = Label(ad.transform, "Guide", "tap the box: a free extra life").transform;
+		adTool.adsTxt = Label(ad.transform, "AdsTxt", "watch an ad: an extra life").transform;
 		adTool.adAnim = Node(ad.transform, "Box", typeof(Animator)).GetComponent<Animator>();
 		Button(ad.transform, "adBtn", ad, "showAd");
 		Button(ad.transform, "startBtn", ad, "startRacing");

@@ -1,4 +1,5 @@
 using System.Reflection;
+using UnityEngine;
 using Xunit;
 
 // The tests share the engine's static state, so they run one at a time.
@@ -13,5 +14,25 @@ static class Play
 	{
 		typeof(MainMenu).GetField("firstEnter", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
 		Player.Start();
+	}
+
+	/// <summary>
+	/// An object under UIRoot by its path, such as "Popup/Loading".
+	/// </summary>
+	public static GameObject UI(string path)
+	{
+		return GameObject.Find("/UIRoot").transform.Find(path).gameObject;
+	}
+
+	public static bool Shown(string path)
+	{
+		return UI(path).activeInHierarchy;
+	}
+
+	public static void Clicks(params string[] names)
+	{
+		foreach (string name in names) {
+			Assert.True(Player.Click(name), "no button " + name);
+		}
 	}
 }
