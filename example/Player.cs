@@ -116,8 +116,7 @@ public static class Player
 		if (game != null && game.mycarTrans != null) {
 			text.Append(string.Format("race: state {0}, lives {1}, car at {2}, distance {3:F0}, paused {4}\n", game.state, game.carLife, game.mycarTrans.position, Global.m_distance, Global.m_gamePause));
 		}
-		GameObject global = GameObject.Find("Global");
-		AudioSource[] sounds = global == null ? new AudioSource[0] : global.GetComponentsInChildren<AudioSource>();
+		var sounds = new[] { "Global", "Police" }.Select(GameObject.Find).Where(go => go != null).SelectMany(go => go.GetComponentsInChildren<AudioSource>());
 		text.Append("sounds: " + string.Join(" ", sounds.Where(s => s.isPlaying && !s.mute).Select(s => s.clip.name)) + "\n");
 		var asked = RiseSdk.Instance.asked;
 		text.Append("ads: " + string.Join(", ", asked.Skip(adsShown)) + "\n");

@@ -207,7 +207,10 @@ public static class Scenes
 		GameScene scene = new GameObject("GameScene", typeof(GameScene)).GetComponent<GameScene>();
 		scene.grounds = new Transform[4];
 		for (int i = 0; i < scene.grounds.Length; i++) {
-			scene.grounds[i] = Node(scene.transform, "Road" + i).transform;
+			BoxCollider road = Node(scene.transform, "Road" + i, typeof(BoxCollider)).GetComponent<BoxCollider>();
+			road.center = new Vector3(0, -0.5f, 50);
+			road.size = new Vector3(16, 1, 100);
+			scene.grounds[i] = road.transform;
 		}
 	}
 }

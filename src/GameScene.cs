@@ -8,8 +8,8 @@ using System.Collections.Generic;
 public class GameScene : MonoBehaviour
 {
 	public static GameScene Instance;
-	// Lanes of the road, left to right; the road's half-width is 7.
-	public static float[] LANES = { -5, 0, 5 };
+	// Lanes of the road, left to right; the road's half-width is 7, so a car at its edge passes the outer lanes.
+	public static float[] LANES = { -4.5f, 0, 4.5f };
 	// Prefab of each item type: coins 0, magnet 1, invisibility 2, life 3, obstacle 4.
 	private static string[] ITEM_PATHS = { "Item/Coin", "Item/Magnet", "Item/God", "Item/Life", "Item/Obstacle" };
 

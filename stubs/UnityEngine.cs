@@ -1056,15 +1056,28 @@ namespace UnityEngine
 
 	public class AudioClip : Object
 	{
+		public float length = 1;
 	}
 
+	/// <summary>
+	/// Plays nothing; a sound is playing from Play until Stop, or until its clip's length has passed unless it loops.
+	/// </summary>
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public bool loop, mute, isPlaying;
+		public bool loop, mute;
+		private bool playing;
+		private float playedAt;
 
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
+		public bool isPlaying { get { return playing && (loop || Time.time < playedAt + clip.length); } }
+
+		public void Play()
+		{
+			playing = true;
+			playedAt = Time.time;
+		}
+
+		public void Stop() { playing = false; }
 	}
 
 	public class HideInInspector : Attribute

@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -34,5 +36,43 @@ static class Play
 		foreach (string name in names) {
 			Assert.True(Player.Click(name), "no button " + name);
 		}
+	}
+
+	public static void Until(Func<bool> done, int frames = 900)
+	{
+		for (int i = 0; i < frames && !done(); i++) {
+			Player.Frames(1);
+		}
+		Assert.True(done());
+	}
+
+	/// <summary>
+	/// From a new start through car selection, the ad tool and the countdown, into the running race.
+	/// </summary>
+	public static Game Race()
+	{
+		NewStart();
+		Clicks("play", "start", "startBtn");
+		Until(() => Game.Instance != null && Game.Instance.state == Game.ST_DEMO);
+		Player.Tap();
+		Until(() => Game.Instance.state == Game.ST_RUN);
+		return Game.Instance;
+	}
+
+	/// <summary>
+	/// An item from Game's pool, laid on the road just ahead of the car.
+	/// </summary>
+	public static Item Place(string path, float x = 0, float ahead = 1)
+	{
+		Transform item = Game.Instance.getObj(path);
+		item.position = new Vector3(x, 0, Game.Instance.mycarTrans.position.z + ahead);
+		item.gameObject.SetActive(true);
+		GameScene.Instance.list_items.Add(item.GetComponent<Item>());
+		return item.GetComponent<Item>();
+	}
+
+	public static AudioSource Sound(string name)
+	{
+		return GameObject.Find("Global").GetComponentsInChildren<AudioSource>().FirstOrDefault(s => s.clip.name == name);
 	}
 }
