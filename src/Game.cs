@@ -149,12 +149,11 @@ public class Game : MonoBehaviour {
             UpdateMyCarByGravitySense();
             UpdateDetectCollisionWithCars();
             UpdateCarSpeed();
-            // Item generation and scoring run on every fifth frame only. UpdateScore therefore
-            // adds just that frame's distance and leaves out the four frames in between.
+            // Item generation runs on every fifth frame only; scoring adds every frame's distance.
             if (Time.frameCount % 5 == 0) {
                 scene.GenerateAllItems();
-                UpdateScore();
             }
+            UpdateScore();
             updateState();
             // The 0.6 factor turns speed units into world movement. The same factor appears in
             // scoring, the camera and ShowMyCar, so they all stay in step.
@@ -444,6 +443,7 @@ public class Game : MonoBehaviour {
         }else if (curNitro < 0) {
             curNitro = 0;
         }
+        ui.updateNitroBarValue(curNitro);
     }
 
     private bool forceSpeed = false;
@@ -897,6 +897,7 @@ public class Game : MonoBehaviour {
             objPrefabPool.Add(objName, obj);
         }
         obj = GameObject.Instantiate(obj) as Transform;
+        obj.name = objName;
         return obj;
     }
 
@@ -905,8 +906,7 @@ public class Game : MonoBehaviour {
             return;
         }
         List<Transform> list = null;
-        // Pools are keyed by the object's name. Instantiate adds "(Clone)" to the name, so those
-        // keys will not match the names given to getObj.
+        // Pools are keyed by the object's name, which getObj sets to the key it was made under.
         if (objPool.ContainsKey(objTrans.name)) {
             list = objPool[objTrans.name];
         } else {

@@ -244,14 +244,18 @@ public class GameUI : MonoBehaviour
         get { return int.Parse(scoreTxt.text); }
         set { scoreTxt.text = value.ToString(); }
     }
+    private int _scoreTimes = 1;
+
     /// <summary>
-    /// Multiplier is fixed at 1; assignments are ignored.
+    /// The score multiplier, shown as "xN".
     /// </summary>
     public int scoreTimes
     {
-        get { return 1; }
+        get { return _scoreTimes; }
         set
         {
+            _scoreTimes = value;
+            scoreTimesTxt.text = "x" + value;
         }
     }
 
@@ -417,6 +421,7 @@ public class GameUI : MonoBehaviour
 
     public void updateNitroBarValue(float num)
     {
+        nitroBar.value = num / 100;
     }
 
     public void updateNitroBarState(bool state){

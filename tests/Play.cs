@@ -12,9 +12,13 @@ using Xunit;
 /// </summary>
 static class Play
 {
+	/// <summary>
+	/// The scripts' statics that a new run of the program starts without, and that no scene sets again.
+	/// </summary>
 	public static void NewStart()
 	{
 		typeof(MainMenu).GetField("firstEnter", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+		GameUI.speedUpPressBtn = Global.adExtraLife = Global.m_gamePause = false;
 		Player.Start();
 	}
 

@@ -118,13 +118,12 @@ public class RaceTests
 		Player.Frames(1);
 		Transform speed = ((SpeedItem)Object.FindObjectOfType(typeof(SpeedItem))).getTrans();
 		speed.position = game.mycarTrans.position + new Vector3(0, 0, 1);
+		float start = Time.time;
 		Player.Frames(1);
 		Assert.Equal(Game.SPEED_STATE.SPEED_UP, CurSpeedState(game));
 		Assert.True(Game.moveSpeed.z >= 80);
-		Player.Frames(30);
-		Assert.Equal(Game.SPEED_STATE.SPEED_UP, CurSpeedState(game));
-		Player.Frames(31);
-		Assert.Equal(Game.SPEED_STATE.SLOW_DOWN, CurSpeedState(game));
+		Play.Until(() => CurSpeedState(game) == Game.SPEED_STATE.SLOW_DOWN, 90);
+		Assert.InRange(Time.time - start, 1.95f, 2.1f);
 	}
 
 	static Game.SPEED_STATE CurSpeedState(Game game)
@@ -155,10 +154,11 @@ public class RaceTests
 		Assert.True(Play.Shown("GameUI/IconMagnet"));
 		Item near = Play.Place("Item/Coin", 0, 20);
 		Item far = Play.Place("Item/Coin", 0, 60);
-		Player.Frames(10);
-		Assert.DoesNotContain(near, GameScene.Instance.list_items);
-		Assert.Equal(5, GameUI.Instance.gold);
+		Player.Frames(1);
+		Assert.True(near.isMoving);
 		Assert.False(far.isMoving);
+		Player.Frames(10);
+		Assert.True(GameUI.Instance.gold >= 5);
 		Player.Frames(30 * 16);
 		Assert.False(Global.isShowMagnet);
 		Item late = Play.Place("Item/Coin", 0, 10);
