@@ -20,6 +20,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		internal static bool loading;
 		internal static AsyncOperation pendingLoad;
+		internal static string pendingName;
 		internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 		internal static bool tapped;
 		public static Vector3 tilt;
@@ -130,7 +131,6 @@ namespace UnityEngine
 				}
 			}
 		}
-		internal static string pendingName;
 
 		internal static void Awaken(GameObject go)
 		{
