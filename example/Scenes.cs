@@ -129,7 +129,7 @@ public static class Scenes
 
 	static void BuildGame()
 	{
-		Sounds(Global.AU_GAME.start, Global.AU_GAME.run, Global.AU_GAME.collision, Global.AU_GAME.coins, Global.AU_GAME.passcar, Global.AU_GAME.bg);
+		Sounds(Global.AU_GAME.start, Global.AU_GAME.run, Global.AU_GAME.collision, Global.AU_GAME.coins, Global.AU_GAME.passcar, Global.AU_GAME.bg, Global.AU_MAIN.click);
 
 		GameObject effect = Prefab("Effects/CarEffect");
 		Node(effect.transform, "Gold", typeof(ParticleSystem));
@@ -191,6 +191,12 @@ public static class Scenes
 		GameObject nitro = Button(u, "Nitro", uiObj, "nitroPress", UIButtonMessage.Trigger.OnPress);
 		Message(nitro, uiObj, "nitroRelease", UIButtonMessage.Trigger.OnRelease);
 
+		GameObject pause = Node(root, "PauseDlg", typeof(PauseDlg));
+		foreach (string name in new[] { "resumeBtn", "restartBtn", "soundBtn" }) {
+			Button(pause.transform, name, pause, "OnClick");
+		}
+		pause.SetActive(false);
+
 		Transform popup = Node(root, "Popup").transform;
 		Node(popup, "Background");
 		GameObject countDownObj = Node(popup, "CountDown");
@@ -201,6 +207,10 @@ public static class Scenes
 			countDown.nums.Add(Node(countDownObj.transform, num, typeof(UISprite)));
 		}
 		countDownObj.SetActive(false);
+		GameObject over = Node(popup, "GameOverDlg", typeof(GameOverDlg));
+		Button(over.transform, "confirmBtn", over, "OnBtnClick");
+		Button(over.transform, "cancelBtn", over, "OnBtnClick");
+		over.SetActive(false);
 		popup.gameObject.SetActive(false);
 
 		// Made last, so it starts the race after GameUI has started.

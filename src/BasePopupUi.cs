@@ -57,8 +57,10 @@ public abstract class BasePopupUI : BaseUI
 		base.Hide ();
 
 		// Hidden after the base so the dialog is removed from the show list before the parent goes
-		// inactive.
-		parentEnabled = false;
+		// inactive; the parent stays on while another popup under it is still up.
+		if (transform.parent.GetComponentsInChildren<BasePopupUI> ().Length == 0) {
+			parentEnabled = false;
+		}
 	}
 
 }

@@ -111,11 +111,12 @@ public class Game : MonoBehaviour {
         }
     }
     void Update() {
-        if (!Global.m_gamePause && Input.GetKeyDown(KeyCode.Escape) ) {
+        if (!Global.m_gamePause && _curState != ST_OVER && Input.GetKeyDown(KeyCode.Escape) ) {
             Global.m_gamePause = true;
             RiseSdk.Instance.ShowAd("pause");
             // Pausing shows the "pause" ad and sends notification 18, then returns before the
-            // scene update runs, so nothing moves on the frame Escape is pressed.
+            // scene update runs, so nothing moves on the frame Escape is pressed. Once the race is
+            // over the game-over screen leads on, so there is nothing to pause.
             Facade.Instance.SendNotification(18);
             return;
         }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using IceEngine.Interfaces;
-using IceEngine.Utils;
 
 /** 比赛场景的消息处理
  * Registered by GameUI; once the race scene is gone it does nothing.
@@ -8,7 +7,7 @@ using IceEngine.Utils;
 public class GameMediator : IMediator
 {
 	private Global global = Global.instance;
-	private CountDownShow countDown = GameObject.Find ("/UIRoot").transform.Find ("Popup/CountDown").GetComponent<CountDownShow> ();
+	private Transform root = GameObject.Find ("/UIRoot").transform;
 
 	public void HandleNotification (int id, object body)
 	{
@@ -17,7 +16,7 @@ public class GameMediator : IMediator
 		}
 		switch (id) {
 		case Notifications.SHOW_COUNTDOWN:
-			countDown.Show ();
+			root.Find ("Popup/CountDown").GetComponent<CountDownShow> ().Show ();
 			break;
 		case Notifications.PLAY_SOUND:
 			global.PlaySound ((string)body);
@@ -39,14 +38,13 @@ public class GameMediator : IMediator
 			break;
 		case Notifications.PAUSE_GAME:
 			Global.m_gamePause = true;
+			root.Find ("PauseDlg").GetComponent<PauseDlg> ().Show ();
 			break;
 		case Notifications.RESUME_GAME:
 			Global.m_gamePause = false;
 			break;
 		case Notifications.GAME_OVER:
-			// Back in the menu scene, MainMenu opens car selection.
-			LocalDB.save ();
-			AsyncUtil.AsyncLoadLevel ("Menu");
+			root.Find ("Popup/GameOverDlg").GetComponent<GameOverDlg> ().ShowOn (root.Find ("GameUI").gameObject);
 			break;
 		case Notifications.WATCHAD_RESUME_GAME:
 			Game.Instance.WatchAdResume ();

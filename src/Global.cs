@@ -72,11 +72,11 @@ public class Global : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The back key goes to the screen on top of the show list.
+	/// The back key goes to the screen on top of the show list; in the race it is Game's, which pauses.
 	/// </summary>
 	void Update ()
 	{
-		if (Input.GetKeyDown (KeyCode.Escape)) {
+		if (Input.GetKeyDown (KeyCode.Escape) && Game.Instance == null) {
 			BaseUI.OnBackCommand ();
 		}
 	}

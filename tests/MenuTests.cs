@@ -57,20 +57,6 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void AfterARaceTheMenuOpensOnCarSelection()
-	{
-		Play.NewStart();
-		Play.Clicks("play", "start", "startBtn");
-		Player.Frames(5);
-		Assert.Equal("Game", Application.loadedLevelName);
-		Game.Instance.state = Game.ST_OVER;
-		Player.Frames(5);
-		Assert.Equal("Menu", Application.loadedLevelName);
-		Assert.False(Play.Shown("MainMenu"));
-		Assert.True(Play.Shown("SelectCarDlg"));
-	}
-
-	[Fact]
 	public void CarSelectionShowsTheGoldAndGoesThroughTheCars()
 	{
 		Play.NewStart();

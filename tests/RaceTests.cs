@@ -215,10 +215,6 @@ public class RaceTests
 		Assert.True(police.position.z < game.mycarTrans.position.z);
 		AudioSource siren = police.GetComponent<AudioSource>();
 		Assert.True(siren.isPlaying);
-		Facade.Instance.SendNotification(Notifications.SOUND_OFF);
-		Player.Frames(10);
-		Assert.False(siren.isPlaying);
-		Assert.True(Play.Sound("bg").mute);
 	}
 
 	[Fact]
@@ -251,14 +247,29 @@ public class RaceTests
 		Play.Until(() => game.state == Game.ST_RUN);
 	}
 
+	/// <summary>
+	/// Drives on in the middle lane with one life left until the crash that ends the race.
+	/// </summary>
+	static Game LastCrash(Game game)
+	{
+		game.carLife = 1;
+		Play.Place("Item/Obstacle");
+		Play.Until(() => Play.Shown("Popup/GameOverDlg"));
+		Assert.Equal(Game.ST_OVER, game.state);
+		return game;
+	}
+
 	[Fact]
-	public void WithNoLifeLeftACrashSavesAndReturnsToCarSelection()
+	public void AtGameOverCancelSavesAndReturnsToCarSelection()
 	{
 		Game game = Play.Race();
-		game.carLife = 1;
-		Play.Place("Item/Coin", 0, 1);
+		Play.Place("Item/Coin");
 		Player.Frames(1);
-		Play.Place("Item/Obstacle");
+		LastCrash(game);
+		Assert.False(Player.Click("Pause"));
+		Player.Escape();
+		Assert.False(Global.m_gamePause);
+		Play.Clicks("cancelBtn");
 		Play.Until(() => Application.loadedLevelName == "Menu");
 		Player.Frames(1);
 		Assert.Equal(5, PlayerPrefs.GetInt("gold"));
@@ -266,48 +277,103 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void EscapeOrThePauseButtonFreezeTheRaceUntilResume()
+	public void AtGameOverAWatchedAdGivesALifeAndTheRaceGoesOnFromTheCountdown()
+	{
+		Game game = LastCrash(Play.Race());
+		float score = Global.m_score, distance = Global.m_distance;
+		Play.Clicks("confirmBtn");
+		Assert.Equal("ShowRewardAd resume", RiseSdk.Instance.asked.Last());
+		Assert.Equal(1, game.carLife);
+		Player.Frames(15);
+		Assert.False(Play.Shown("Popup/GameOverDlg"));
+		Assert.True(Play.Shown("Popup/CountDown"));
+		Assert.True(Player.Click("Pause"));
+		Play.Clicks("resumeBtn");
+		Player.Tap();
+		Play.Until(() => game.state == Game.ST_RUN);
+		Assert.False(game.isWatchAdResume);
+		Player.Frames(30);
+		Assert.Equal(1, game.carLife);
+		Assert.True(Global.m_distance > distance && Global.m_score > score);
+	}
+
+	[Fact]
+	public void EscapeOrThePauseButtonShowThePauseScreenAndResumeGoesOn()
 	{
 		Game game = Play.Race();
 		Player.Escape();
 		Assert.True(Global.m_gamePause);
+		Assert.True(Play.Shown("PauseDlg"));
 		Assert.Equal("ShowAd pause", RiseSdk.Instance.asked.Last());
 		float z = game.mycarTrans.position.z;
+		Player.Escape();
 		Player.Frames(30);
 		Assert.Equal(z, game.mycarTrans.position.z);
-		Facade.Instance.SendNotification(Notifications.RESUME_GAME);
+		Assert.True(Play.Shown("PauseDlg"));
+		Play.Clicks("resumeBtn");
+		Assert.False(Play.Shown("PauseDlg"));
 		Player.Frames(1);
 		Assert.True(game.mycarTrans.position.z > z);
 		Play.Clicks("Pause");
-		Assert.True(Global.m_gamePause);
+		Assert.True(Play.Shown("PauseDlg"));
 		Assert.Equal(2, RiseSdk.Instance.asked.Count(a => a == "ShowAd pause"));
 	}
 
 	[Fact]
-	public void RestartRevivalAndWatchAdResume()
+	public void RestartStartsANewRaceAtTheCountdown()
 	{
 		Game game = Play.Race();
 		Play.Place("Item/Coin");
+		Player.Frames(30);
 		game.carLife = 1;
-		Player.Frames(1);
-		Facade.Instance.SendNotification(Notifications.RESTART_GAME);
+		Play.Clicks("Pause", "restartBtn");
+		Assert.False(Play.Shown("PauseDlg"));
+		Assert.False(Global.m_gamePause);
 		Assert.Equal(Game.ST_COUNTDOWN, game.state);
-		Assert.Equal(0, GameUI.Instance.gold);
+		Assert.True(Play.Shown("Popup/CountDown"));
+		Assert.Equal(0, Global.m_distance);
+		Assert.Equal("0", Play.UI("GameUI/Gold").GetComponent<UILabel>().text);
+		Assert.Equal("0", Play.UI("GameUI/Score").GetComponent<UILabel>().text);
+		Assert.Equal(0, GameUI.Instance.time);
 		Assert.Equal(3, game.carLife);
+	}
 
-		game.carLife = 1;
-		game.Revival();
-		Assert.Equal(3, game.carLife);
-		Assert.Equal(Game.ST_START, game.state);
+	[Fact]
+	public void SoundOffSilencesTheMusicTheSirenAndLaterSoundsAndTheScreenStays()
+	{
+		Game game = Play.Race();
+		Player.Frames(10);
+		AudioSource siren = GameObject.Find("Police").GetComponent<AudioSource>();
+		Assert.True(siren.isPlaying);
+		Play.Clicks("Pause", "soundBtn");
+		Assert.True(Play.Shown("PauseDlg"));
+		Assert.True(Play.Sound("bg").mute);
+		Play.Clicks("resumeBtn");
+		Play.Place("Item/Coin");
+		Player.Frames(10);
+		Assert.False(siren.isPlaying);
+		Assert.True(Play.Sound("coins").isPlaying && Play.Sound("coins").mute);
+	}
 
-		game.carLife = 1;
-		Facade.Instance.SendNotification(Notifications.WATCHAD_RESUME_GAME);
-		Assert.Equal(2, game.carLife);
-		Play.Until(() => game.state == Game.ST_DEMO);
+	[Fact]
+	public void TheBackKeyPausesTheCountdownWhichGoesOnAfterResume()
+	{
+		Play.NewStart();
+		Play.Clicks("play", "start", "startBtn");
+		Play.Until(() => Game.Instance != null && Game.Instance.state == Game.ST_DEMO);
+		Game game = Game.Instance;
 		Player.Tap();
-		Play.Until(() => !Play.Shown("Popup/CountDown"));
-		Assert.Equal(Game.ST_START, game.state);
-		Assert.False(game.isWatchAdResume);
+		Play.Until(() => Play.Shown("Popup/CountDown/3"));
+		Player.Escape();
+		Assert.True(Play.Shown("PauseDlg"));
+		Player.Tap();
+		Player.Frames(90);
+		Assert.True(Play.Shown("Popup/CountDown"));
+		Assert.False(Play.Shown("Popup/CountDown/2"));
+		Assert.Equal(Game.ST_DEMO, game.state);
+		Play.Clicks("resumeBtn");
+		Play.Until(() => Play.Shown("Popup/CountDown/2"));
+		Play.Until(() => game.state == Game.ST_RUN);
 	}
 
 	[Fact]
