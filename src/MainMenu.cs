@@ -82,7 +82,6 @@ public class MainMenu : BaseUI {
 		case "rank":
 				f.SendNotification (Notifications.SHOW_RANK);
 			RiseSdk.Instance.CloseBanner ();
-				Hide ();
 			break;
 		case "rate":
 				f.SendNotification (Notifications.SHOW_RATE, gameObject);
