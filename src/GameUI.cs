@@ -244,17 +244,15 @@ public class GameUI : MonoBehaviour
         get { return int.Parse(scoreTxt.text); }
         set { scoreTxt.text = value.ToString(); }
     }
-    private int _scoreTimes = 1;
-
     /// <summary>
-    /// The score multiplier, shown as "xN".
+    /// The run's score multiplier, shown as "xN": the factor that the score is counted with.
     /// </summary>
     public int scoreTimes
     {
-        get { return _scoreTimes; }
+        get { return Global.m_scoreMultiFactor; }
         set
         {
-            _scoreTimes = value;
+            Global.m_scoreMultiFactor = value;
             scoreTimesTxt.text = "x" + value;
         }
     }

@@ -15,6 +15,23 @@ public class FixTests
 	}
 
 	[Fact]
+	public void AfterACrashAtAHigherMultiplierTheScoreCountsTheDistanceOnce()
+	{
+		Game game = Play.Race();
+		Assert.True(Player.Touch("Nitro", "OnPress", true));
+		Player.Frames(90);
+		Assert.Equal(6, GameUI.Instance.scoreTimes);
+		Play.Place("Item/Obstacle");
+		Player.Frames(1);
+		Play.Until(() => game.state == Game.ST_START);
+		Assert.Equal("x1", Play.UI("GameUI/ScoreTimes").GetComponent<UILabel>().text);
+		float score = Global.m_score, distance = Global.m_distance;
+		Player.Frames(12);
+		Assert.True(Global.m_distance > distance);
+		Assert.Equal(Global.m_distance - distance, Global.m_score - score, 2);
+	}
+
+	[Fact]
 	public void TheNitroBarDrainsWhileBoostingAndRefillsAfter()
 	{
 		Play.Race();
