@@ -8,6 +8,8 @@ public static class Program
 {
 	public static void Main()
 	{
+		// Saved prefs are kept in the working directory, as a device keeps them between starts.
+		Host.prefsFile = "PlayerPrefs.txt";
 		Player.Start();
 		Console.Write(Player.Show());
 		string line;

@@ -26,6 +26,10 @@ namespace UnityEngine
 		public static Vector3 tilt;
 		public static Vector3 mousePosition;
 		public static bool quit;
+		/// <summary>
+		/// The file that PlayerPrefs.Save writes and a new start reads back; none keeps them in memory only.
+		/// </summary>
+		public static string prefsFile;
 
 		public static void AddScene(string name, Action build)
 		{
@@ -48,7 +52,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// A new start of the player: no objects, time, input or saved prefs are left from before.
+		/// A new start of the player: no objects, time or input are left from before, and the saved prefs are read back.
 		/// </summary>
 		public static void Reset()
 		{
@@ -63,7 +67,7 @@ namespace UnityEngine
 			Time.time = Time.deltaTime = 0;
 			Time.frameCount = 0;
 			Random.rng = new System.Random(0);
-			PlayerPrefs.DeleteAll();
+			PlayerPrefs.Load();
 		}
 
 		/// <summary>
@@ -777,11 +781,22 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// Kept in memory for the run of the player.
+	/// Kept in memory, and written by Save to the host's prefsFile as "key=value" lines.
 	/// </summary>
 	public static class PlayerPrefs
 	{
 		static readonly Dictionary<string, int> ints = new Dictionary<string, int>();
+
+		internal static void Load()
+		{
+			ints.Clear();
+			if (Host.prefsFile != null && System.IO.File.Exists(Host.prefsFile)) {
+				foreach (string line in System.IO.File.ReadAllLines(Host.prefsFile)) {
+					string[] pair = line.Split('=');
+					ints[pair[0]] = int.Parse(pair[1]);
+				}
+			}
+		}
 
 		public static int GetInt(string key, int defaultValue = 0)
 		{
@@ -796,11 +811,9 @@ namespace UnityEngine
 
 		public static void Save()
 		{
-		}
-
-		public static void DeleteAll()
-		{
-			ints.Clear();
+			if (Host.prefsFile != null) {
+				System.IO.File.WriteAllLines(Host.prefsFile, ints.Select(p => p.Key + "=" + p.Value));
+			}
 		}
 	}
 

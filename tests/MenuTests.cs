@@ -41,11 +41,14 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void MoreRankAndRateGoToTheAdService()
+	public void MoreRankAndRateGoToTheAdServiceAndTheMenuStays()
 	{
 		Play.NewStart();
 		Play.Clicks("more", "rate", "rank");
 		Assert.Equal(new[] { "ShowMore", "Rate", "ShowLeaderBoard" }, RiseSdk.Instance.asked.Where(a => !a.Contains("Banner")).Skip(1));
+		Assert.True(Play.Shown("MainMenu"));
+		Player.Escape();
+		Assert.True(Host.quit);
 	}
 
 	[Fact]
@@ -171,20 +174,17 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void LocalDBKeepsTheGoldTheCarsAndTheFirstOpenFlag()
+	public void TheGoldTheCarsBoughtAndTheChosenCarAreReadBackByTheNextStart()
 	{
 		Play.NewStart();
-		Assert.True(LocalDB.getFirstOpen());
-		LocalDB.updateFirstOpen(false);
-		LocalDB.gold = 2345;
-		LocalDB.selectCar = 2;
-		LocalDB.buyCar(2);
+		LocalDB.gold = 2500;
+		Play.Clicks("play", "next", "start", "start", "adBtn");
+		Player.Frames(30);
 		LocalDB.gold = LocalDB.selectCar = 0;
-		LocalDB.Init();
+		Play.NewStart(true);
 		Assert.False(LocalDB.getFirstOpen());
-		Assert.Equal(2345, LocalDB.gold);
-		Assert.Equal(2, LocalDB.selectCar);
-		Assert.True(LocalDB.isCarOwned(2));
-		Assert.False(LocalDB.isCarOwned(1));
+		Play.Clicks("play");
+		Assert.Equal("500", Play.UI("SelectCarDlg/Gold").GetComponent<UILabel>().text);
+		Assert.Equal("car 2", Play.UI("SelectCarDlg/Car").GetComponent<UILabel>().text);
 	}
 }

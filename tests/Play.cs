@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -14,9 +15,14 @@ static class Play
 {
 	/// <summary>
 	/// The scripts' statics that a new run of the program starts without, and that no scene sets again.
+	/// The prefs are the tests' own file, apart from the start command's, and none are left unless asked for.
 	/// </summary>
-	public static void NewStart()
+	public static void NewStart(bool savedPrefs = false)
 	{
+		Host.prefsFile = Path.Combine(AppContext.BaseDirectory, "TestPlayerPrefs.txt");
+		if (!savedPrefs) {
+			File.Delete(Host.prefsFile);
+		}
 		typeof(MainMenu).GetField("firstEnter", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
 		GameUI.speedUpPressBtn = Global.adExtraLife = Global.m_gamePause = false;
 		Player.Start();
