@@ -248,7 +248,7 @@ public class RaceTests
 	}
 
 	/// <summary>
-	/// Drives on in the middle lane with one life left until the crash that ends the race.
+	/// With one life left, an obstacle just ahead of the car ends the race.
 	/// </summary>
 	static Game LastCrash(Game game)
 	{
