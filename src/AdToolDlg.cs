@@ -44,11 +44,10 @@ public class AdToolDlg:BasePopupUI
         if (!adStarting)
         {
             // The 0.9 second delay lets the box animation play before the ad opens; adStarting is
-            // only set inside the delay, so a second tap within that window can queue another
-            // call.
+            // set before it, so a second tap within that window queues no other call.
+            adStarting = true;
             StartCoroutine(DelayInvoke.start(() =>
             {
-                adStarting = true;
                 Global.adExtraLife = true;
                 if (LocalDB.getFirstOpen())
                 {

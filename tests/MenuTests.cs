@@ -130,7 +130,7 @@ public class MenuTests
 		Play.Clicks("play", "start");
 		Assert.True(Play.Shown("Popup/AdToolDlg/Guide"));
 		Assert.False(Play.Shown("Popup/AdToolDlg/AdsTxt"));
-		Play.Clicks("adBtn");
+		Play.Clicks("adBtn", "adBtn");
 		Player.Frames(30);
 		Assert.True(Global.adExtraLife);
 		Assert.DoesNotContain("ShowAd custom", RiseSdk.Instance.asked);
@@ -140,10 +140,10 @@ public class MenuTests
 		Play.Clicks("start");
 		Assert.True(Play.Shown("Popup/AdToolDlg/AdsTxt"));
 		Assert.False(Play.Shown("Popup/AdToolDlg/Guide"));
-		Play.Clicks("adBtn");
+		Play.Clicks("adBtn", "adBtn");
 		Player.Frames(30);
 		Assert.True(Global.adExtraLife);
-		Assert.Equal("ShowAd custom", RiseSdk.Instance.asked.Last());
+		Assert.Single(RiseSdk.Instance.asked, "ShowAd custom");
 	}
 
 	[Fact]
