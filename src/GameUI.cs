@@ -142,7 +142,7 @@ public class GameUI : MonoBehaviour
             {
                 // Starts at the car's x scaled by 50 and slides 100 units toward the centre, or
                 // stays at centre when x is 0.
-                addScoreTxtList[i].position = new Vector3(targetX * 50, -30, 0);
+                addScoreTxtList[i].localPosition = new Vector3(targetX * 50, -30, 0);
                 addScoreTxtList[i].gameObject.SetActive(true);
                 addScoreTxtList[i].GetComponent<UILabel>().text = "+" + scoreNum;
 
