@@ -206,9 +206,13 @@ public class RaceTests
 	public void PassingACarCloseBesideGivesTheCombosGoldAndPoliceChaseWithTheSiren()
 	{
 		Game game = Play.Race();
+		GameUI.Instance.transform.position = new Vector3(0, 300, 0);
 		Host.tilt = new Vector3(1, 0, 0);
 		Play.Until(() => GameUI.Instance.gold > 0);
 		Assert.True(Play.Sound("passcar").isPlaying);
+		// The "+10" popup starts 30 below GameUI's centre and rises to it, wherever the UI stands.
+		Transform popup = GameUI.Instance.GetComponentsInChildren<UILabel>().First(l => l.text == "+10").transform;
+		Assert.InRange(popup.localPosition.y, -30, 5);
 		Assert.Equal(10, GameUI.Instance.gold);
 		Assert.Equal(10, LocalDB.gold);
 		Transform police = GameObject.Find("Police").transform;
