@@ -114,10 +114,10 @@ public class Game : MonoBehaviour {
         if (!Global.m_gamePause && _curState != ST_OVER && Input.GetKeyDown(KeyCode.Escape) ) {
             Global.m_gamePause = true;
             RiseSdk.Instance.ShowAd("pause");
-            // Pausing shows the "pause" ad and sends notification 18, then returns before the
+            // Pausing shows the "pause" ad and sends PAUSE_GAME, then returns before the
             // scene update runs, so nothing moves on the frame Escape is pressed. Once the race is
             // over the game-over screen leads on, so there is nothing to pause.
-            Facade.Instance.SendNotification(18);
+            Facade.Instance.SendNotification(Notifications.PAUSE_GAME);
             return;
         }
         // Nothing below runs until the scene exists or while the game is paused, so the state
@@ -652,9 +652,9 @@ public class Game : MonoBehaviour {
                 return;
             _curSpeedState = value;
             if (value == SPEED_STATE.SPEED_UP)
-                Facade.Instance.SendNotification(3, Global.AU_GAME.run);
+                Facade.Instance.SendNotification(Notifications.PLAY_MUSIC, Global.AU_GAME.run);
             else
-                Facade.Instance.SendNotification(2, Global.AU_GAME.run);
+                Facade.Instance.SendNotification(Notifications.STOP_SOUND, Global.AU_GAME.run);
         }
     }
     private void GC() {
@@ -780,7 +780,7 @@ public class Game : MonoBehaviour {
     public void StartCountDown() {
         state = ST_COUNTDOWN;
         SetCarUnHiding();
-        Facade.Instance.SendNotification(0);
+        Facade.Instance.SendNotification(Notifications.SHOW_COUNTDOWN);
     }
 
     public void RestartGame() {
@@ -815,7 +815,7 @@ public class Game : MonoBehaviour {
     public void StartGame() {
         state = ST_RUN;
         ui.StartGame();
-        Facade.Instance.SendNotification(4);
+        Facade.Instance.SendNotification(Notifications.PLAY_BGMUSIC);
     }
 
     public void WatchAdResume() {
@@ -857,10 +857,10 @@ public class Game : MonoBehaviour {
                 // The state is set to -1 before the notification is sent. After the switch it is
                 // then overwritten with ST_OVER.
                 _curState = -1;
-                Facade.Instance.SendNotification(19);
+                Facade.Instance.SendNotification(Notifications.GAME_OVER);
                 break;
             case ST_AFTER_COLLIDE:
-                Facade.Instance.SendNotification(1, Global.AU_GAME.collision);
+                Facade.Instance.SendNotification(Notifications.PLAY_SOUND, Global.AU_GAME.collision);
                 speed_after_collide = 20;
                 scene.RemoveItemCollider();
                 _moveSpeed = baseCarSpeed*0.5f;
@@ -1036,7 +1036,7 @@ public class Game : MonoBehaviour {
                     item.Dispose();
                     scene.list_items.Remove(item);
                 }
-                Facade.Instance.SendNotification(1, Global.AU_GAME.coins);
+                Facade.Instance.SendNotification(Notifications.PLAY_SOUND, Global.AU_GAME.coins);
                 // Only one item is handled per frame, so the loop stops after the first hit.
                 break;
             }
