@@ -351,10 +351,9 @@ public class Game : MonoBehaviour {
         if (Global.m_gamePause) {
             return;
         }
-        float x = 0;
         // Tilt is scaled by deltaTime, so the sideways step depends on frame time. For example, a
         // tilt of 0.5 at 30 fps moves the car about 0.67 units.
-        x = Input.acceleration.x * Time.deltaTime * 40;
+        float x = Input.acceleration.x * Time.deltaTime * 40;
         if (Mathf.Abs(x) >= 0.1f && last_sense_time != 0 && Time.time - last_sense_time <= 0.1f && Mathf.Abs(x-last_sense_x) >= 0.02f) {
             last_sense_time = Time.time;
             last_sense_x = x;
@@ -475,12 +474,10 @@ public class Game : MonoBehaviour {
     }
 
     public void SetCarHiding() {
-        string shaderName = null;
         // SetCarUnHiding depends on the index order of mycarAllMaterials matching
         // mycarOriginShaders. Both lists are filled together in checkCarMaterial.
         for (int i = mycarAllMaterials.Count - 1; i >= 0; i--) {
             if (mycarAllMaterials[i] != null) {
-                shaderName = mycarAllMaterials[i].shader.name;
                 mycarAllMaterials[i].shader = alphaColor_shader;
                 mycarAllMaterials[i].SetColor("_TintColor", new Color(1f,1f,1f,0.2f));
             }
@@ -511,7 +508,7 @@ public class Game : MonoBehaviour {
         // The speed goes up once each time the game clock reaches a multiple of
         // SPEED_UP_DELAY_TIME seconds, for at most SPEED_UP_NUM times. isUpdateCarSpeed keeps this
         // to one increase per matching second.
-        int gameSecond = (int)ui.time/1000;
+        int gameSecond = ui.time/1000;
         int num = gameSecond/Global.SPEED_UP_DELAY_TIME;
         if (num != 0 && gameSecond%Global.SPEED_UP_DELAY_TIME == 0 && num <= Global.SPEED_UP_NUM) {
             if (!isUpdateCarSpeed) {
@@ -552,7 +549,7 @@ public class Game : MonoBehaviour {
     public Vector3 GetPhyWorldPoint() {
         Vector3 v3FingerPos = Vector3.zero; //世界坐标中，手指的点击位置
         Ray rayFinger = UnityEngine.Camera.main.ScreenPointToRay(Input.mousePosition);//进行射线
-        RaycastHit raycastHit = new RaycastHit();
+        RaycastHit raycastHit;
         if (Physics.Raycast(rayFinger, out raycastHit, 10000)) {
             v3FingerPos = raycastHit.point;//射线碰撞的点
         }
@@ -571,8 +568,7 @@ public class Game : MonoBehaviour {
     }
 
     private Vector3 GetScreenPoint(Vector3 worldPoint) {
-        Vector3 screenPoint = UnityEngine.Camera.main.WorldToScreenPoint(worldPoint);
-        return screenPoint;
+        return UnityEngine.Camera.main.WorldToScreenPoint(worldPoint);
     }
 
     static public Vector3 moveSpeed {
@@ -581,7 +577,6 @@ public class Game : MonoBehaviour {
             // changes made alone are dropped.
             if (_moveSpeed.z == value.z)
                 return;
-            float maxSpeed = Game.maxSpeed;
             // Speed is kept between 0 and maxSpeed before it is stored.
             value.z = value.z > maxSpeed ? maxSpeed : (value.z < 0 ? 0 : value.z);
             _moveSpeed = value;
@@ -592,11 +587,11 @@ public class Game : MonoBehaviour {
                 // Each SCORE_MULTI_STEP of speed above the start speed adds one to the multiplier,
                 // with a minimum of 1. For example, with a step of 10, going 25 above the start
                 // speed gives ×2. At or below the start speed, the multiplier is left unchanged.
-                float k = (float)(velocityZ-startSpeed)/Global.SCORE_MULTI_STEP[selectCar];
+                float k = (velocityZ-startSpeed)/Global.SCORE_MULTI_STEP[selectCar];
                 if (k < 1) {
                     k = 1;
                 }
-                int m_Factor = (int)(k);
+                int m_Factor = (int)k;
                 if (m_Factor != Global.m_scoreMultiFactor) {
                     _instance.ui.scoreTimes = m_Factor;
                     Global.m_scoreMultiFactor = m_Factor;
@@ -625,7 +620,6 @@ public class Game : MonoBehaviour {
         _instance.ui.gold += 5;
         LocalDB.gold += 5;
         item.transform.parent = Camera.main.transform;
-        var itemPos = item.transform.localPosition;
         item.Dispose();
         _instance.scene.list_items.Remove(item);
     }
@@ -672,7 +666,7 @@ public class Game : MonoBehaviour {
         }
         selectCar = LocalDB.selectCar;
         maxSpeed = Global.MAX_CAR_SPEED[selectCar];
-        mycar = GameObject.Instantiate(Global.instance.myCars[selectCar].prefabs) as GameObject;
+        mycar = GameObject.Instantiate(Global.instance.myCars[selectCar].prefabs);
         mycar.name = "mycar";
         mycarTrans = mycar.transform;
         mycarCollider = mycar.transform.Find("Meshes").GetComponent<Collider>();
@@ -716,10 +710,9 @@ public class Game : MonoBehaviour {
         }
         Renderer renderer = obj.GetComponent<Renderer>();
         if (renderer != null) {
-            Material material = null;
             // Reading renderer.material makes a per-renderer copy, so shader changes do not touch
             // the shared prefab material.
-            material = renderer.material;
+            Material material = renderer.material;
             mycarAllMaterials.Add(material);
             mycarOriginShaders.Add(material.shader);
         }
@@ -897,7 +890,7 @@ public class Game : MonoBehaviour {
             obj = Resources.Load<Transform>(objName);
             objPrefabPool.Add(objName, obj);
         }
-        obj = GameObject.Instantiate(obj) as Transform;
+        obj = GameObject.Instantiate(obj);
         obj.name = objName;
         return obj;
     }
