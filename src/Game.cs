@@ -591,10 +591,10 @@ public class Game : MonoBehaviour {
                 if (k < 1) {
                     k = 1;
                 }
-                int m_Factor = (int)k;
-                if (m_Factor != Global.m_scoreMultiFactor) {
-                    _instance.ui.scoreTimes = m_Factor;
-                    Global.m_scoreMultiFactor = m_Factor;
+                int factor = (int)k;
+                if (factor != Global.m_scoreMultiFactor) {
+                    _instance.ui.scoreTimes = factor;
+                    Global.m_scoreMultiFactor = factor;
                 }
             }
         }
@@ -988,7 +988,7 @@ public class Game : MonoBehaviour {
                     break;
                 case 1:
                     last_magnetic_time = Time.time;
-                    ui.ShowManget();
+                    ui.ShowMagnet();
                     Go.killAllTweensWithTarget(toolEffect);
                     toolEffect.time = 0;
                     toolEffect.Play();

@@ -220,13 +220,13 @@ public class GameUI : MonoBehaviour
         targetGameObject.SetActive(false);
     }
 
-    IEnumerator FlashSprite(UISprite targeSprite)
+    IEnumerator FlashSprite(UISprite targetSprite)
     {
         while (true)
         {
-            targeSprite.enabled = false;
+            targetSprite.enabled = false;
             yield return new WaitForSeconds(0.5f);
-            targeSprite.enabled = true;
+            targetSprite.enabled = true;
             yield return new WaitForSeconds(0.5f);
         }
     }
@@ -277,11 +277,11 @@ public class GameUI : MonoBehaviour
             if (_speedNum == value||selectCar<0)
                 return;
 
-			float num1 = Global.MAX_CAR_SPEED[selectCar];
-			_speedNum = value > num1 ? num1 : value;
+			float maxCarSpeed = Global.MAX_CAR_SPEED[selectCar];
+			_speedNum = value > maxCarSpeed ? maxCarSpeed : value;
 			speedTxt.text = ((int)_speedNum).ToString ();
 
-			accSprite.fillAmount = _speedNum / num1;
+			accSprite.fillAmount = _speedNum / maxCarSpeed;
 
 			if(_speedNum > Global.instance.highSpeed)
 			{
@@ -445,7 +445,7 @@ public class GameUI : MonoBehaviour
 		}
     }
 
-    public void ShowManget()
+    public void ShowMagnet()
     {
         // Stops any pending hide tween from an earlier pickup so it cannot hide a freshly shown
         // icon.
